@@ -2,6 +2,9 @@ using System.IO;
 
 namespace CryptoToolV3.Loader.Services
 {
+    public delegate void ProgressChangeDelegate(double Percentage, ref bool Cancel);
+    public delegate void Completedelegate();
+
     public class CustomFileCopier
     {
         public string SourceFilePath { get; set; }

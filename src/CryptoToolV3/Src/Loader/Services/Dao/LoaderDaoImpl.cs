@@ -18,7 +18,7 @@ using CryptoToolV3.Loader.Forms;
 using CryptoToolV3.Loader.Models;
 using CryptoToolV3.Loader.Services.Interfaces;
 using LicenseLib;
-using ConfigManager = CryptoToolV3.Loader.Services.Dao.ConfigManager;
+using ConfigManager = CryptoToolV3.Loader.Services.ConfigManager;
 
 namespace CryptoToolV3.Loader.Services.Dao
 {
