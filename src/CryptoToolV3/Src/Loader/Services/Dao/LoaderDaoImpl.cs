@@ -377,6 +377,7 @@ namespace CryptoToolV3.Loader.Services.Dao
             foreach (UpdateItem un in listUpdates)
             {
                 fileCompleted = false;
+                flagUpdate = true;
                 //Удаление файлов из темп папки обновлений перед загрузкой нового
                 DeleteFile(Path.Combine(tempDirPath, un.Path));
                 loaderForm.setProgress = 0;
@@ -418,7 +419,11 @@ namespace CryptoToolV3.Loader.Services.Dao
             do
             {
                 Thread.Sleep(100);
-            } while (!fileCompleted);
+            } while (!fileCompleted && flagUpdate);//файл не получен - попытка окончена
+            if (!fileCompleted)
+            {
+                return;
+            }
 
             OdbcTransaction odbcTransaction = null;
             OdbcConnection odbcConnection = null;
@@ -614,6 +619,7 @@ namespace CryptoToolV3.Loader.Services.Dao
                 if (odbcTransaction != null)
                 {
                     odbcTransaction.Commit();
+                    odbcTransaction = null;//завершена, откатывать нечего
                 }
 
 
