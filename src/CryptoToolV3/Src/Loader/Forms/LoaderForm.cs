@@ -97,6 +97,7 @@ namespace CryptoToolV3.Loader.Forms
             using (Form messageForm = new Form { Text = "Сообщение", Size = new Size(500, 350), StartPosition = FormStartPosition.CenterParent })
             {
                 messageForm.Controls.Add(new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Text = text });
+                messageForm.Controls.Add(new Button { Dock = DockStyle.Bottom, Text = "OK", DialogResult = DialogResult.OK });
                 messageForm.ShowDialog(this);
             }
         }
