@@ -58,11 +58,11 @@ namespace CryptoToolV3.Loader.Models
             }
             foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
             {
-                Directory.CreateDirectory(dir.Replace(from, to));
+                Directory.CreateDirectory(to + dir.Substring(from.Length));
             }
             foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
             {
-                File.Copy(file, file.Replace(from, to), true);
+                File.Copy(file, to + file.Substring(from.Length), true);
             }
         }
     }
