@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -13,9 +14,10 @@ namespace CryptoToolV3.Tests
         private const string Ini = "[Update]\nUpdateSource=1\nDbPath=DB/CryptoDB.mdb\nSqlSeparator=;\nDbVersion=2020-01-01\nMsgVersion=2020-01-01\nUpdateDate=2020-01-01\n";
         private const string List = "<updates><update date='2013-01-01' path='old.7z'/><update date='2024-02-01 10:00:00' path='upd.7z'/></updates>";
 
-        private static bool Ended(Form form)
+        // Попытка окончена: кнопка запуска доступна, в журнале строка line
+        private static Func<Form, bool> Ended(string line)
         {
-            return form.Controls.OfType<Button>().First().Enabled && Log(form).Contains("Ошибка обновления");
+            return form => form.Controls.OfType<Button>().First().Enabled && Log(form).Contains(line);
         }
 
         private string dir;
@@ -108,7 +110,7 @@ namespace CryptoToolV3.Tests
                     "Files/changed.txt", "changed");
 
                 string log;
-                Assert.That(RunLoader(dir, out log, Ended), Is.EqualTo(DialogResult.Cancel), log);
+                Assert.That(RunLoader(dir, out log, Ended("Ошибка обновления")), Is.EqualTo(DialogResult.Cancel), log);
 
                 bool committed = failure == failures[2];
                 Assert.That(log.Contains("Откат транзакции"), Is.EqualTo(!committed));
@@ -126,7 +128,7 @@ namespace CryptoToolV3.Tests
         {
             WriteIni("CryptoTool.ini", Ini);
             string log;
-            Assert.That(RunLoader(dir, out log, f => f.Controls.OfType<Button>().First().Enabled && Log(f).Contains("не найден"),
+            Assert.That(RunLoader(dir, out log, Ended("не найден"),
                 f => f.Controls.OfType<Button>().First().PerformClick()), Is.EqualTo(DialogResult.OK));
             Assert.That(log, Does.Contain("Файл Updates/upd.7z не найден"));
 
@@ -135,7 +137,7 @@ namespace CryptoToolV3.Tests
             WriteIni("srv/update.xml", List);
             using (Serve(Path.Combine(dir, "srv"), port))
             {
-                Assert.That(RunLoader(dir, out log, f => f.Controls.OfType<Button>().First().Enabled && Log(f).Contains("404")), Is.EqualTo(DialogResult.Cancel));
+                Assert.That(RunLoader(dir, out log, Ended("404")), Is.EqualTo(DialogResult.Cancel));
             }
             Assert.That(log, Does.Contain("Сбой: ").And.Contain("404"));
         }

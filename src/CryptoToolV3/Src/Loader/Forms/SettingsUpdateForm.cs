@@ -12,7 +12,7 @@ namespace CryptoToolV3.Loader.Forms
         private ILoaderDao loaderDao;
         private ComboBox sourceBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 250 };
         //секция, ключ, поле ввода
-        private string[,] textParams =
+        private static readonly string[,] textParams =
         {
             { "qBLejvBDYuF17PHJ65QO8A==", "w77QfFdbki4/h0XLjWiNaw==", "Основной сервер" },
             { "qBLejvBDYuF17PHJ65QO8A==", "kqmbu6R78wjqQhiwNn5/AA==", "Резервный сервер" },
@@ -21,7 +21,7 @@ namespace CryptoToolV3.Loader.Forms
             { "WpfGAmugXWz+yYadouzXBA==", "HOGcFoLqMVMawwIeiLQCxg==", "Логин" },
             { "WpfGAmugXWz+yYadouzXBA==", "CemIRwI+mjzN1YIwVGmp+g==", "Пароль" },
         };
-        private TextBox[] textBoxes = new TextBox[6];
+        private TextBox[] textBoxes = new TextBox[textParams.GetLength(0)];
 
         public SettingsUpdateForm(ILoaderDao loaderDao)
         {
