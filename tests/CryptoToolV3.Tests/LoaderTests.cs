@@ -99,8 +99,10 @@ namespace CryptoToolV3.Tests
             string ini = File.ReadAllText("CryptoTool.ini");
             string steps = "<CreateFolder path='/' name='NewFolder'/><AddFile src='Files/changed.txt' dest='changed.txt' name='changed.txt'/>"
                 + "<AddFile src='Files/changed.txt' dest='NewFolder/new.txt' name='new.txt'/><DeleteFile path='old.txt' name='old.txt'/><DeleteFolder path='OldFolder'/>";
-            // ошибка файлов после шагов обновления, ошибка SQL: откат БД; ошибка после фиксации БД (нет сообщения)
-            var failures = new[] { "<DeleteFolder path='NoSuchFolder'/>", "<Sql file='bad.sql' date='2024-01-01'/>", "<Message name='missing.html' date='2024-01-01'/>" };
+            // ошибка файлов после шагов обновления, ошибка SQL, файла нет в архиве: откат БД;
+            // после фиксации БД: ошибка INI (значение длиннее буфера чтения), нет сообщения
+            var failures = new[] { "<DeleteFolder path='NoSuchFolder'/>", "<Sql file='bad.sql' date='2024-01-01'/>", "<AddFile src='Files/no.txt' dest='no.txt' name='no.txt'/>",
+                "<IniFileSetValue section='Update' name='Long' value='" + new string('x', 300) + "'/>", "<Message name='missing.html' date='2024-01-01'/>" };
             foreach (string failure in failures)
             {
                 MakeArchive("Updates/upd.7z",
@@ -112,14 +114,15 @@ namespace CryptoToolV3.Tests
                 string log;
                 Assert.That(RunLoader(dir, out log, Ended("Ошибка обновления")), Is.EqualTo(DialogResult.Cancel), log);
 
-                bool committed = failure == failures[2];
+                bool committed = Array.IndexOf(failures, failure) > 2;
                 Assert.That(log.Contains("Откат транзакции"), Is.EqualTo(!committed));
                 Assert.That(Sql("DB/CryptoDB.mdb"), Is.EqualTo(committed ? "1,2" : "1"));
-                Assert.That(log.Contains("Восстановлено: old.txt"), Is.EqualTo(failure != failures[1]));
+                Assert.That(log.Contains("Восстановлено: changed.txt"), Is.EqualTo(failure != failures[1]));
                 Assert.That(Directory.Exists("NewFolder"), Is.False);
                 Assert.That(File.ReadAllText("changed.txt") + File.ReadAllText("old.txt") + File.ReadAllText("OldFolder/sub/f"), Is.EqualTo("origoldx"));
                 Assert.That(File.ReadAllText("CryptoTool.ini"), Is.EqualTo(ini));
                 File.Delete("Updates/upd.7z");
+                Sql("DB/CryptoDB.mdb", "delete from t where id = 2");
             }
         }
 

@@ -616,7 +616,7 @@ namespace CryptoToolV3.Loader.Services.Dao
                     }
                 }
 
-                if (odbcTransaction != null)
+                if (odbcTransaction != null && flagUpdate)
                 {
                     odbcTransaction.Commit();
                     odbcTransaction = null;//завершена, откатывать нечего
@@ -719,6 +719,12 @@ namespace CryptoToolV3.Loader.Services.Dao
                             break;
                         }
                     }
+                }
+
+                //Шаг не выполнен - откат транзакции и восстановление из резервной копии
+                if (!flagUpdate)
+                {
+                    throw new Exception(String.Format(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "pG/TQ2/uRzEtqqmotJ/Ii/RibmhFKKVo5uwVR4KwJ0G7LCy50KH37v+HMTp6rhIk"), newDate));
                 }
 
                 xmlNlist = xDoc.GetElementsByTagName(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "w3c009N6AnEYTkjhanwF6Q=="));
