@@ -18,7 +18,6 @@ using CryptoToolV3.Loader.Forms;
 using CryptoToolV3.Loader.Models;
 using CryptoToolV3.Loader.Services.Interfaces;
 using LicenseLib;
-using ConfigManager = CryptoToolV3.Loader.Services.ConfigManager;
 
 namespace CryptoToolV3.Loader.Services.Dao
 {
@@ -58,9 +57,8 @@ namespace CryptoToolV3.Loader.Services.Dao
 
         public bool StartSettingsUpdater()
         {
-            string isChange = LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ouVUUy2zjN8wV47bRavyVw==");
-            isChange = configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "2Xr/7B7KfqsqdgSefViAmA==")).Trim();
-            if (isChange != LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "LU41/U9AC0kKcIoaEGPuYw==") && isChange != LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "o5F8WGnPCZRX2loOrN1Rtg=="))
+            string updateSource = configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "2Xr/7B7KfqsqdgSefViAmA==")).Trim();
+            if (updateSource != LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "LU41/U9AC0kKcIoaEGPuYw==") && updateSource != LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "o5F8WGnPCZRX2loOrN1Rtg=="))
             {
                 return true;
             }
@@ -374,18 +372,18 @@ namespace CryptoToolV3.Loader.Services.Dao
                 pathSrv = srvActive == NumSRV.PRYMARY ? srvPrimaty : srvSecondary;
             }
 
-            foreach (UpdateItem un in listUpdates)
+            foreach (UpdateItem updateItem in listUpdates)
             {
                 fileCompleted = false;
                 flagUpdate = true;
                 //Удаление файлов из темп папки обновлений перед загрузкой нового
-                DeleteFile(Path.Combine(tempDirPath, un.Path));
+                DeleteFile(Path.Combine(tempDirPath, updateItem.Path));
                 loaderForm.setProgress = 0;
-                loaderForm.LogText = String.Format(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "mreIDUD1op4cr9h4YPm7rA=="), un.Path);
+                loaderForm.LogText = String.Format(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "mreIDUD1op4cr9h4YPm7rA=="), updateItem.Path);
 
                 if (srvActive == NumSRV.LOCAL)
                 {
-                    CopyFile(Path.Combine(localDirPath, un.Path), Path.Combine(tempDirPath, un.Path));
+                    CopyFile(Path.Combine(localDirPath, updateItem.Path), Path.Combine(tempDirPath, updateItem.Path));
                 }
                 else
                 {
@@ -397,9 +395,9 @@ namespace CryptoToolV3.Loader.Services.Dao
                     {
                         wcl.Proxy = proxy;
                     }
-                    wcl.DownloadFileAsync(new Uri(pathSrv + LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "bPnbs+Yv7DRabCXlHioSwg==") + un.Path), System.IO.Path.Combine(tempDirPath, un.Path));
+                    wcl.DownloadFileAsync(new Uri(pathSrv + LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "bPnbs+Yv7DRabCXlHioSwg==") + updateItem.Path), System.IO.Path.Combine(tempDirPath, updateItem.Path));
                 }
-                InstallUpdate(un.Date, System.IO.Path.Combine(tempDirPath, un.Path));
+                InstallUpdate(updateItem.Date, System.IO.Path.Combine(tempDirPath, updateItem.Path));
 
                 if (!flagUpdate)
                 {
@@ -428,10 +426,8 @@ namespace CryptoToolV3.Loader.Services.Dao
             OdbcTransaction odbcTransaction = null;
             OdbcConnection odbcConnection = null;
 
-            string newVersion = LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ouVUUy2zjN8wV47bRavyVw==");
-            newVersion = configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "bIQsnabXSVbSQpCx2eQHAA=="));
-            string newPrice = LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ouVUUy2zjN8wV47bRavyVw==");
-            newPrice = configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "09zLyTUFJU3PuqGxXX1m7Q=="));
+            string newVersion = configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "bIQsnabXSVbSQpCx2eQHAA=="));
+            string newMsgVersion = configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "09zLyTUFJU3PuqGxXX1m7Q=="));
 
             string newDate = zipDate.ToString(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "W4JZQxCp655gvgfYv8rWm9vlgevr9aX07BzjzDrhUU8="));
 
@@ -450,10 +446,10 @@ namespace CryptoToolV3.Loader.Services.Dao
                 //1.Обновление БД
                 if (xmlNlist.Count > 0 && flagUpdate)
                 {
-                    string s = String.Empty;
+                    string sqlScript = String.Empty;
                     DataBaseMdbUpdater dbMdbUpdater = new DataBaseMdbUpdater();
-                    string connectDb = configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "Fj3KhLZB65jsVFv5x0KPOQ=="));
-                    odbcConnection = dbMdbUpdater.GetOpenedConnection(connectDb);
+                    string dbPath = configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "Fj3KhLZB65jsVFv5x0KPOQ=="));
+                    odbcConnection = dbMdbUpdater.GetOpenedConnection(dbPath);
 
                     DateTime curDbConfigVersion;
                     try
@@ -473,15 +469,15 @@ namespace CryptoToolV3.Loader.Services.Dao
                         if (sqlUpdateDate > curDbConfigVersion)
                         {
                             newVersion = node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "5sWV9rCIed/OkE+uY759SA=="));
-                            s += File.ReadAllText(sqlPath, Encoding.GetEncoding(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "7ZaUFrTiFbab2PH+ZjNWUw==")));
+                            sqlScript += File.ReadAllText(sqlPath, Encoding.GetEncoding(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "7ZaUFrTiFbab2PH+ZjNWUw==")));
                         }
                     }
-                    if (s.Length > 0)
+                    if (sqlScript.Length > 0)
                     {
                         loaderForm.LogText = LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "fwrS4NXscvFUf+Xu9wBS3Kob2MIGa3uF2NwFPI7gxdk=");
 
-                        string[] sqlqueries = s.Split(new string[] { configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "znQX1F8VizNXWG2O1OY8tg==")) }, StringSplitOptions.RemoveEmptyEntries);
-                        int numOccur = (s.Length - s.Replace(configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "znQX1F8VizNXWG2O1OY8tg==")), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ouVUUy2zjN8wV47bRavyVw==")).Length) / configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "znQX1F8VizNXWG2O1OY8tg==")).Length;
+                        string[] sqlqueries = sqlScript.Split(new string[] { configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "znQX1F8VizNXWG2O1OY8tg==")) }, StringSplitOptions.RemoveEmptyEntries);
+                        int numOccur = (sqlScript.Length - sqlScript.Replace(configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "znQX1F8VizNXWG2O1OY8tg==")), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ouVUUy2zjN8wV47bRavyVw==")).Length) / configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "znQX1F8VizNXWG2O1OY8tg==")).Length;
                         while (sqlqueries.Length > numOccur)
                         {
                             sqlqueries = sqlqueries.Where(x => x != sqlqueries[sqlqueries.Length - 1]).ToArray();
@@ -538,7 +534,7 @@ namespace CryptoToolV3.Loader.Services.Dao
                     {
                         foreach (XmlElement node in xmlNlist)
                         {
-                            string nodePath = System.IO.Path.Combine(tempDirPath, LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "sHpSNa919k7RhtvYIawU2g==") + node.GetAttribute(System.IO.Path.Combine(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "VtS5qe9oVLznQJeL/w/obA=="))));
+                            string nodePath = System.IO.Path.Combine(tempDirPath, LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "sHpSNa919k7RhtvYIawU2g==") + node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "VtS5qe9oVLznQJeL/w/obA==")));
                             string path = System.IO.Path.Combine(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ouVUUy2zjN8wV47bRavyVw=="), node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "JFvb0beX+iCZLOXeNBaIxA==")));
                             string backUpPath = System.IO.Path.Combine(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ouVUUy2zjN8wV47bRavyVw=="), node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "S14l3IpE7EM5eD1/Ce54Gw==")));
 
@@ -571,14 +567,14 @@ namespace CryptoToolV3.Loader.Services.Dao
                         foreach (XmlElement node in xmlNlist)
                         {
                             string path = System.IO.Path.Combine(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ouVUUy2zjN8wV47bRavyVw=="), node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "oO3grMaAi3Bgnx63RJDAtw==")));
-                            string path2 = System.IO.Path.Combine(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ouVUUy2zjN8wV47bRavyVw=="), node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "S14l3IpE7EM5eD1/Ce54Gw==")));
+                            string backUpPath = System.IO.Path.Combine(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ouVUUy2zjN8wV47bRavyVw=="), node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "S14l3IpE7EM5eD1/Ce54Gw==")));
                             if (File.Exists(path))
                             {
                                 //Добавляем в лист обновленных
                                 FileBackUp filebackUp = new FileBackUp()
                                 {
                                     Path = path,
-                                    PathBackUp = System.IO.Path.Combine(backUpFileDirPath, path2),
+                                    PathBackUp = System.IO.Path.Combine(backUpFileDirPath, backUpPath),
                                     IsFile = true
                                 };
                                 filebackUp.AddToBackUp();
@@ -745,9 +741,9 @@ namespace CryptoToolV3.Loader.Services.Dao
                     {
                         if (DateTime.Parse(node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "5sWV9rCIed/OkE+uY759SA=="))) > curMsgConfigVersion)
                         {
-                            string sqlPath = System.IO.Path.Combine(tempDirPath, LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "bsh+oeUmp03wdkNwdpHPllkzcFqdxDVJIQRFx0FMlOU=") + node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "S14l3IpE7EM5eD1/Ce54Gw==")));
-                            newPrice = node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "5sWV9rCIed/OkE+uY759SA=="));
-                            string html = File.ReadAllText(sqlPath, Encoding.GetEncoding(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "7ZaUFrTiFbab2PH+ZjNWUw==")));
+                            string htmlPath = System.IO.Path.Combine(tempDirPath, LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "bsh+oeUmp03wdkNwdpHPllkzcFqdxDVJIQRFx0FMlOU=") + node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "S14l3IpE7EM5eD1/Ce54Gw==")));
+                            newMsgVersion = node.GetAttribute(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "5sWV9rCIed/OkE+uY759SA=="));
+                            string html = File.ReadAllText(htmlPath, Encoding.GetEncoding(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "7ZaUFrTiFbab2PH+ZjNWUw==")));
                             Thread t = new Thread(() =>
                             {
                                 loaderForm.ShowMessage(html);
@@ -763,7 +759,7 @@ namespace CryptoToolV3.Loader.Services.Dao
                 if (flagUpdate)
                 {
                     configManager.Write(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "bIQsnabXSVbSQpCx2eQHAA=="), newVersion);
-                    configManager.Write(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "09zLyTUFJU3PuqGxXX1m7Q=="), newPrice);
+                    configManager.Write(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "09zLyTUFJU3PuqGxXX1m7Q=="), newMsgVersion);
                     configManager.Write(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "Pn99baXBdfPBxb3zRE7SFQ=="), newDate);
 
                     loaderForm.LogText = String.Format(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "yhNPdHjVnpLYfB1SdCe6g9DeNEbzkLxtbZg2QahmtnTXom/nA2EjxDJsXJcBnq6C"), newDate);
@@ -835,10 +831,10 @@ namespace CryptoToolV3.Loader.Services.Dao
         {
             using (FileStream fs = File.OpenRead(path))
             {
-                MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
+                MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
                 byte[] arrbytes = new byte[fs.Length];
                 fs.Read(arrbytes, 0, (int)fs.Length);
-                return BitConverter.ToString(x.ComputeHash(arrbytes)).Replace(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "23BRen62B4iYY6wDxCFPcA=="), string.Empty);
+                return BitConverter.ToString(md5.ComputeHash(arrbytes)).Replace(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "23BRen62B4iYY6wDxCFPcA=="), string.Empty);
             }
         }
         public void CopyFile(string from, string to)
