@@ -39,7 +39,7 @@ namespace CryptoToolV3
             {
                 object result;
                 LoadPlugin("DBUpdate", "DBUpdate", "DBUpdate", "Start", out result, new object[]{ Path.Combine(Environment.CurrentDirectory, "DB\\CryptoDB.mdb") });
-                if (!String.IsNullOrEmpty(((string)result)))
+                if (!String.IsNullOrEmpty((string)result))
                     return;                
                 
                 LoaderProgramm loaderProgramm = new LoaderProgramm();
@@ -106,8 +106,8 @@ namespace CryptoToolV3
                 }
                 var clType = assembly.GetType(String.Format(LicenseOperations.StringDeCrypt(CryptKey, "3jYjQLXkuFHmeDYocB4RiQ=="), pluginNameSpace, className)); //Получить даннве о приложении
                 var clInstance = Activator.CreateInstance(clType); //Создать экземпляр клисса на основании ДЛЛ
-                var clMethdo = clType.GetMethod(methodStart);//Получить метод по имени
-                res = clMethdo.Invoke(clInstance, parametrs);//Вызвать метод с указанными параметрами
+                var clMethod = clType.GetMethod(methodStart);//Получить метод по имени
+                res = clMethod.Invoke(clInstance, parametrs);//Вызвать метод с указанными параметрами
             }
             catch (Exception ex)
             {                

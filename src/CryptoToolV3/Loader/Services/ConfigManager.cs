@@ -46,7 +46,7 @@ namespace CryptoToolV3.Loader.Services
             // Returns String for the Specified Section, Key and Value
             StringBuilder temp = new StringBuilder(255);
 
-            GetPrivateProfileString(section, key, "", temp, 255, filePath);
+            GetPrivateProfileString(section, key, "", temp, temp.Capacity, filePath);
             return temp.ToString();
         }
 

@@ -35,7 +35,7 @@ namespace CryptoToolV3.Loader.Services
                     while ((currBytes = source.Read(buffer, 0, buffer.Length)) > 0)
                     {
                         totalBytes += currBytes;
-                        double percentage = (double)totalBytes * 100.0 / fileSize;
+                        double percentage = totalBytes * 100.0 / fileSize;
 
                         dest.Write(buffer, 0, currBytes);
 
