@@ -90,8 +90,9 @@ namespace CryptoToolV3.Tests
                 copier.Copy();
 
                 Assert.That(progress, Is.EqualTo(cancel ? new[] { 40.0 } : new[] { 40.0, 80.0, 100.0 }));
-                Assert.That(completed, Is.EqualTo(1));
-                Assert.That(new FileInfo(cancel + ".bin").Length, Is.EqualTo(cancel ? 1024 * 1024 : 5 * 1024 * 1024 / 2));
+                // прерванная копия удалена, о завершении не сообщается
+                Assert.That(completed, Is.EqualTo(cancel ? 0 : 1));
+                Assert.That(File.Exists(cancel + ".bin") ? new FileInfo(cancel + ".bin").Length : 0, Is.EqualTo(cancel ? 0 : 5 * 1024 * 1024 / 2));
             }
         }
     }

@@ -48,6 +48,11 @@ namespace CryptoToolV3.Loader.Services
                     }
                 }                
             }
+            if (cancelFlag == true)
+            {
+                File.Delete(DestFilePath);//прерванная копия не остаётся
+                return;
+            }
             OnComplete();
         }
     }
