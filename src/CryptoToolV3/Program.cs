@@ -34,6 +34,7 @@ namespace CryptoToolV3
         public static void RunProgram()
         {
             Application.EnableVisualStyles();
+            Environment.CurrentDirectory = Application.StartupPath;//плагины, БД и обновления - в папке программы
 
             if (IsSingleInstance())
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -49,22 +50,24 @@ namespace CryptoToolV3.Tests
             }
         }
 
-        // Ждать окно, для которого match (в его потоке) вернёт true, и выполнить действие в его потоке
-        public static Thread OnForm(Func<Form, bool> match, Action<Form> action)
+        // Ждать окно, для которого match (в его потоке) вернёт true, и выполнить действие в его потоке; every - с каждым таким окном
+        public static Thread OnForm(Func<Form, bool> match, Action<Form> action, bool every = false)
         {
             var thread = new Thread(() =>
             {
+                var done = new List<Form>();
                 for (int i = 0; i < 600; i++)
                 {
                     Thread.Sleep(100);
                     Form form = null;
                     try
                     {
-                        form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.IsHandleCreated && (bool)f.Invoke(match, f));
+                        form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !done.Contains(f) && f.Visible && f.IsHandleCreated && (bool)f.Invoke(match, f));
                         if (form != null)
                         {
                             form.Invoke(action, form);
-                            return;
+                            if (!every) return;
+                            done.Add(form);
                         }
                     }
                     catch (InvalidOperationException) { }
@@ -126,11 +129,11 @@ namespace CryptoToolV3.Tests
             return port;
         }
 
-        // Сервер обновлений на 127.0.0.1: раздаёт файлы папки folder
-        public static HttpListener Serve(string folder, int port)
+        // Сервер обновлений на 127.0.0.1 (host "*" - на всех адресах): раздаёт файлы папки folder
+        public static HttpListener Serve(string folder, int port, string host = "127.0.0.1")
         {
             var listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Prefixes.Add("http://" + host + ":" + port + "/");
             listener.Start();
             new Thread(() =>
             {

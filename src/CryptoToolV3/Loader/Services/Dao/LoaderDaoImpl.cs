@@ -163,6 +163,7 @@ namespace CryptoToolV3.Loader.Services.Dao
             }
 
             //Получаем состояние выбора прокси
+            proxyFlag = false;
             if (configManager.Read(LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "WpfGAmugXWz+yYadouzXBA=="), LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ry6HYUC2i0cermqIOfszPQ==")).Trim() != LicenseOperations.StringDeCrypt("39711bde-413a-4ade-9e58-aebe5cc6f04a", "ouVUUy2zjN8wV47bRavyVw=="))
             {
                 //Передоваемые учетные данные
