@@ -19,6 +19,7 @@ namespace CryptoToolV3.Tests
         // Папка программы - папка запуска (Application.StartupPath), рабочая папка теста - другая
         private static readonly string AppDir = Application.StartupPath;
         private static readonly string Ini = Path.Combine(AppDir, "CryptoTool.ini");
+        private static readonly string[] Plugins = { "DBUpdate.dll", "CryptoToolLibraryV3.dll" };
         private static int runs;//окна ждёт только текущий запуск
 
         [SetUp]
@@ -26,7 +27,7 @@ namespace CryptoToolV3.Tests
         {
             TearDown();//остатки прерванного запуска
             NewProgramFolder(false);
-            foreach (string plugin in new[] { "DBUpdate.dll", "CryptoToolLibraryV3.dll" })
+            foreach (string plugin in Plugins)
             {
                 File.Copy(Path.Combine(ProgramDir, plugin), Path.Combine(AppDir, plugin), true);
             }
@@ -40,10 +41,11 @@ namespace CryptoToolV3.Tests
         [TearDown]
         public void TearDown()
         {
-            foreach (string name in new[] { "DBUpdate.dll", "CryptoToolLibraryV3.dll", "CryptoTool.ini" })
+            foreach (string plugin in Plugins)
             {
-                File.Delete(Path.Combine(AppDir, name));
+                File.Delete(Path.Combine(AppDir, plugin));
             }
+            File.Delete(Ini);
             foreach (string name in new[] { "DB", "Updates", "TempUpdate" }.Where(name => Directory.Exists(Path.Combine(AppDir, name))))
             {
                 Directory.Delete(Path.Combine(AppDir, name), true);
